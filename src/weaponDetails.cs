@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class weaponDetails : MonoBehaviour {
+	public int price;
+	public float Damage, Range, ClipSize, ReloadTime;
+}
