@@ -128,6 +128,8 @@ public class GameMenu : MonoBehaviour {
 		updateCash();
 		if (weapons[currentWeapon].GetComponent<weaponDetails>().price < cash) {
 			PlayerPrefs.SetInt("weaponLock" + currentWeapon.ToString(), 1);
+			PlayerPrefs.SetInt("cash", cash - weapons[currentWeapon].GetComponent<weaponDetails>().price);
+			updateCash();
 			loadWeaponDetails(currentWeapon);
 			showPopup("Congratulations weapon purchased, equipe this weapon to use in missions.");
 			weapons[currentWeapon].transform.parent.gameObject.SetActive(false);
