@@ -110,19 +110,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void BuyingWithEnoughCashUnlocksTheWeaponForItsPrice() {
-		PlayerPrefs.SetInt("cash", 800);
-		GameMenu menu = Find<GameMenu>();
-		menu.openShop();
-		menu.nextForwardWeapon(true);
-		menu.buyWeapon();
-		Assert.Equal(1, PlayerPrefs.GetInt("weaponLock1"));
-		Assert.Equal(("300", "EQUIP"), (Text("Cash"), StoreButtons(menu)));
-		Assert.StartsWith("Congratulations", Text("PopupStatus"));
-	}
-
-	[Fact]
-	public void TooLittleCashBuysNothing() {
+	public void BuyingTakesThePriceOnlyFromEnoughCash() {
 		GameMenu menu = Find<GameMenu>();
 		menu.openShop();
 		menu.nextForwardWeapon(true);
@@ -130,6 +118,11 @@ public class JobTests {
 		Assert.Equal(0, PlayerPrefs.GetInt("weaponLock1"));
 		Assert.Equal(("300", "PURCHASE"), (Text("Cash"), StoreButtons(menu)));
 		Assert.StartsWith("Insufficient cash", Text("PopupStatus"));
+		PlayerPrefs.SetInt("cash", 800);
+		menu.buyWeapon();
+		Assert.Equal(1, PlayerPrefs.GetInt("weaponLock1"));
+		Assert.Equal(("300", "EQUIP"), (Text("Cash"), StoreButtons(menu)));
+		Assert.StartsWith("Congratulations", Text("PopupStatus"));
 	}
 
 	[Fact]
