@@ -120,6 +120,11 @@ public class Mission : MonoBehaviour {
 					return;
 				}
 			}
+			for (int i = 0; i < RequiredDestroyableObjects.Length; i++) {
+				if (RequiredDestroyableObjects[i] != null) {
+					return;
+				}
+			}
 			print("Cleared");
 			totalRequiredKills = RequiredAIPlayers.Length + RequiredCivilians.Length;
 			Invoke("hideWeapons", 1);

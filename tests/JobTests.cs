@@ -214,7 +214,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void ClearingEveryEnemyAndCivilianWinsTheMission() {
+	public void ClearingEveryEnemyCivilianAndRequiredTargetWinsTheMission() {
 		Mission mission = StartMission();
 		mission.skip();
 		GameManager manager = Find<GameManager>();
@@ -226,6 +226,9 @@ public class JobTests {
 		Engine.Run(1);
 		Assert.DoesNotContain("Cleared", output.ToString());
 		mission.removeObject(civilians[1].gameObject, "Civil");
+		Engine.Frame();
+		Assert.DoesNotContain("Cleared", output.ToString());
+		mission.removeObject(GameObject.Find("FuelTank(Clone)"), "DestroyableObject");
 		Engine.Frame();
 		Assert.Contains("Cleared", output.ToString());
 		Engine.Run(1.1f);
