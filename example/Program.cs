@@ -34,10 +34,13 @@ static void Click(string[] words) {
 	string[] names = words[0].Split('.');
 	MonoBehaviour target = Object.FindObjectsOfType<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == names[0]) ?? throw new Exception("no active " + names[0]);
 	MethodInfo method = target.GetType().GetMethod(names[^1]) ?? throw new Exception("no method " + words[0]);
-	method.Invoke(target, method.GetParameters().Select((p, i) => Argument(words[i + 1], p.ParameterType)).ToArray());
+	ParameterInfo[] parameters = method.GetParameters();
+	object[] arguments = words.Skip(1).Select((word, i) => Argument(word, parameters.ElementAtOrDefault(i)?.ParameterType ?? typeof(string))).ToArray();
+	method.Invoke(target, arguments.Take(parameters.Length).ToArray());
 }
 
-// A number, true/false, a word, or a scene object's name; NAME=VALUE sets the slider NAME to VALUE first.
+// A number, true/false, a word, or a scene object's name; NAME=VALUE sets the slider NAME to VALUE first, then stands
+// for NAME's object or for VALUE.
 static object Argument(string word, Type type) {
 	string[] slider = word.Split('=');
 	if (slider.Length == 2) {
@@ -46,7 +49,7 @@ static object Argument(string word, Type type) {
 	if (type == typeof(GameObject)) {
 		return GameObject.Find(slider[0]);
 	}
-	return typeof(Component).IsAssignableFrom(type) ? GameObject.Find(slider[0]).GetComponent(type) : Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
+	return typeof(Component).IsAssignableFrom(type) ? GameObject.Find(slider[0]).GetComponent(type) : Convert.ChangeType(slider[^1], type, CultureInfo.InvariantCulture);
 }
 
 // What the screen shows; cameras and the people and vehicles on the map with where they are.

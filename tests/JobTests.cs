@@ -157,6 +157,9 @@ public class JobTests {
 		Assert.Equal(new[] { 0.5f, 0.25f, 1f }, new[] { menu.SoundsEffectsSlider, menu.MusicSlider, menu.GameQualitySlider }.Select(s => s.value));
 		StartMission();
 		Assert.Contains("sound instructions at volume 0.5", output.ToString());
+		Console.SetIn(new StringReader("GameMenu.applyQualitySetting MusicSlider=0.4\nGameMenu.LoadMissionValues QualitySlider=1\n"));
+		typeof(Scenes).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+		Assert.Equal((0.4f, 1f, "2/3"), (Find<GameMenu>().MusicSlider.value, Find<GameMenu>().GameQualitySlider.value, Text("MissionNumber")));
 	}
 
 	[Fact]
