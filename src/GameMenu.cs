@@ -163,25 +163,25 @@ public class GameMenu : MonoBehaviour {
 		iTween.MoveTo(previewCamera, iTween.Hash("path", movePoints, "movetopath", true, "orienttopath", true, "speed", 3.0f, "looptype", iTween.LoopType.loop, "easetype", iTween.EaseType.linear));
 	}
 
-	public void LoadMissionValues(int missionIndexToLaod) {
-		currentMissionInView = missionIndexToLaod;
-		MissionBaseTitle.text = EnvironmentTitles[Missions[missionIndexToLaod].missionBase];
-		MissionNumbersText.text = (missionIndexToLaod + 1).ToString() + "/" + Missions.Length.ToString();
-		MissionTitleText.text = Missions[missionIndexToLaod].MissionSummary;
+	public void LoadMissionValues(int missionIndexToLoad) {
+		currentMissionInView = missionIndexToLoad;
+		MissionBaseTitle.text = EnvironmentTitles[Missions[missionIndexToLoad].missionBase];
+		MissionNumbersText.text = (missionIndexToLoad + 1).ToString() + "/" + Missions.Length.ToString();
+		MissionTitleText.text = Missions[missionIndexToLoad].MissionSummary;
 		string _details = string.Empty;
-		for (int i = 0; i < Missions[missionIndexToLaod].details.Length; i++) {
-			_details += Missions[missionIndexToLaod].details[i] + "\n";
+		for (int i = 0; i < Missions[missionIndexToLoad].details.Length; i++) {
+			_details += Missions[missionIndexToLoad].details[i] + "\n";
 		}
 		MissionDetailsText.text = _details;
-		MissionRewardText.text = Missions[missionIndexToLaod].CashReward.ToString();
-		MissionXPRewardText.text = Missions[missionIndexToLaod].XP_Reward.ToString();
-		MissionImage.sprite = MissionImageSprite[missionIndexToLaod];
-		if (Missions[missionIndexToLaod].MissionIndex != 0) {
-			Missions[missionIndexToLaod].isLocked = PlayerPrefs.GetInt("LockStatus" + missionIndexToLaod.ToString(), 1);
+		MissionRewardText.text = Missions[missionIndexToLoad].CashReward.ToString();
+		MissionXPRewardText.text = Missions[missionIndexToLoad].XP_Reward.ToString();
+		MissionImage.sprite = MissionImageSprite[missionIndexToLoad];
+		if (Missions[missionIndexToLoad].MissionIndex != 0) {
+			Missions[missionIndexToLoad].isLocked = PlayerPrefs.GetInt("LockStatus" + missionIndexToLoad.ToString(), 1);
 		} else {
-			Missions[missionIndexToLaod].isLocked = 0;
+			Missions[missionIndexToLoad].isLocked = 0;
 		}
-		if (Missions[missionIndexToLaod].isLocked == 1) {
+		if (Missions[missionIndexToLoad].isLocked == 1) {
 			MissionLockScreen.SetActive(true);
 			StartButton.interactable = false;
 		} else {
