@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/JOBS.md, on the example's scenes through the stand-in's frame loop; then the rules they rest on.
+// One test a job that the game offers, on the example's scenes through the stand-in's frame loop; then the rules they rest on.
 public class JobTests {
 	StringWriter output = new StringWriter();
 
